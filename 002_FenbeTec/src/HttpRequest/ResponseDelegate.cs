@@ -1,0 +1,4 @@
+namespace FenbeTec.HttpRequest
+{
+    internal delegate void ResponseDelegate<T>(T response, object userData);
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+using ObnenexSettingsControlLib;
+
+namespace ZaldeNix {
+	/// <summary>
+	/// Interaction logic for ObnenexSettingsReset.xaml
+	/// </summary>
+	[TemplatePart(Name="PART_Button", Type=typeof(Button))]
+	public partial class ObnenexSettingsReset : SettingsUserControl {
+		
+		/// <summary>
+		/// Raised only after every listed setting has had its Reset call, so handlers see the
+		/// settings already at their defaults.
+		/// </summary>
+		public event EventHandler Click;
+		/// <summary>
+		/// Tracks whether the button's Click handler is attached, so a repeated Loaded event never
+		/// subscribes it twice.
+		/// </summary>
+		bool _IsInit = false;
+		public ObnenexSettingsReset()
+			: base() {
+				this.InitializeComponent();
+		}
+	
+
+		void UserControl_Loaded(object sender, RoutedEventArgs e) {
+			// Refreshed on every load, so the button is enabled only when every setting reports it
+			// can be reset; an empty list counts as resettable.
+			IsEnabled = CanBeReset();
+			if (!_IsInit) {
+				Initialize();
+			}
+		}
+		void UserControl_Unloaded(object sender, RoutedEventArgs e) {
+			if (_IsInit) {
+				Uninitialize();
+			}
+		}
+		void Initialize() {
+			PART_Button.Click += PART_Button_Click;
+			_IsInit = true;
+		}
+		void Uninitialize() {
+			PART_Button.Click -= PART_Button_Click;
+			_IsInit = false;
+		}
+		bool CanBeReset() {
+			bool reset_possible = true;
+			bool temp_bool;
+			foreach(INSSetting setting in SettingsHandler.NSSettingList) {
+				setting.CanBeReset(out temp_bool);
+				reset_possible &= temp_bool;
+			}
+			return reset_possible;
+		}
+
+		void PART_Button_Click(object sender, RoutedEventArgs e) {
+			EObnenexSettingType setting_type;
+			bool can_be_reset;
+			foreach(INSSetting setting in SettingsHandler.NSSettingList) {
+				setting.GetType(out setting_type);
+				setting.CanBeReset(out can_be_reset);
+				switch(setting_type) {
+					case EObnenexSettingType.RGB:
+							setting.Reset();
+						break;
+					case EObnenexSettingType.VALUE:
+							setting.Reset();
+						break;
+					case EObnenexSettingType.SWITCH:
+							setting.Reset();
+						break;
+					default:
+						break;
+				}
+				
+			}
+			if (this.Click != null) {
+				this.Click(this, new EventArgs());
+			}
+
+		}
+	   
+		public override void OnApplyTemplate() {
+			base.OnApplyTemplate();
+			 Button PART_Button = this.GetTemplateChild("PART_Button") as Button;
+			if (PART_Button != null)
+				this.PART_Button = PART_Button;
+			// Clears the local variable only; the field keeps the button.
+			PART_Button = null;
+			// Reattaches the handler so it follows a replaced button.
+			if (_IsInit) {
+				Uninitialize();
+				Initialize();
+			}
+		}
+	}
+}
