@@ -104,7 +104,7 @@ namespace FenbeTec.HttpRequest
             // Build the URL
             string name = Crypto.UrlEncodeUpperCase(Base64.Encode(_fileName));
 
-            uint curTimestamp = Time.GetTimestamp(DateTime.Now);
+            double curTimestamp = Time.GetTimestamp(DateTime.Now);
 
             // build the attributes XML and encode it for URL
             string curTimeStampStr = Convert.ToString(curTimestamp);
