@@ -2,14 +2,14 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using ObnenexSettingsControlLib;
+using NahimicSettingsControlLib;
 
 namespace ZaldeNix {
 	/// <summary>
-	/// Interaction logic for ObnenexSettingsReset.xaml
+	/// Interaction logic for NahimicSettingsReset.xaml
 	/// </summary>
 	[TemplatePart(Name="PART_Button", Type=typeof(Button))]
-	public partial class ObnenexSettingsReset : SettingsUserControl {
+	public partial class NahimicSettingsReset : SettingsUserControl {
 		
 		/// <summary>
 		/// Raised only after every listed setting has had its Reset call, so handlers see the
@@ -21,7 +21,7 @@ namespace ZaldeNix {
 		/// subscribes it twice.
 		/// </summary>
 		bool _IsInit = false;
-		public ObnenexSettingsReset()
+		public NahimicSettingsReset()
 			: base() {
 				this.InitializeComponent();
 		}
@@ -59,19 +59,19 @@ namespace ZaldeNix {
 		}
 
 		void PART_Button_Click(object sender, RoutedEventArgs e) {
-			EObnenexSettingType setting_type;
+			ENahimicSettingType setting_type;
 			bool can_be_reset;
 			foreach(INSSetting setting in SettingsHandler.NSSettingList) {
 				setting.GetType(out setting_type);
 				setting.CanBeReset(out can_be_reset);
 				switch(setting_type) {
-					case EObnenexSettingType.RGB:
+					case ENahimicSettingType.RGB:
 							setting.Reset();
 						break;
-					case EObnenexSettingType.VALUE:
+					case ENahimicSettingType.VALUE:
 							setting.Reset();
 						break;
-					case EObnenexSettingType.SWITCH:
+					case ENahimicSettingType.SWITCH:
 							setting.Reset();
 						break;
 					default:
