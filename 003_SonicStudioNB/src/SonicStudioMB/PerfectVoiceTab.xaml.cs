@@ -11,6 +11,7 @@ using System.Windows.Threading;
 using AudioCaptureNotification;
 using NAudio.CoreAudioApi;
 using NAudio.CoreAudioApi.Interfaces;
+using SonicStudioNB;
 
 
 namespace SonicStudioMB
@@ -165,6 +166,8 @@ namespace SonicStudioMB
 
         private void HeadsetRadioButton_Selected(object sender, RoutedEventArgs e)
         {
+            IsHeadsetMode = true;
+
             // Restores the headset noise gate and noise reduction values saved when external mic
             // mode was last selected.
             if (AppSettings.HeadsetNoiseGateState != null && OutComNoiseGateOnOff != null)
@@ -177,6 +180,8 @@ namespace SonicStudioMB
 
         private void ExtMicRadioButton_Selected(object sender, RoutedEventArgs e)
         {
+            IsExtMicMode = true;
+
             // The chip is switched on only when the stored preference, capture and external mic
             // mode all allow it.
             if (AppSettings.ExtMicRtkNoiseSupressorState != null)

@@ -2,7 +2,6 @@ using System.Windows;
 
 using System;
 
-using NahimicSettings; 
 using System.Windows.Media;
 using System.Windows.Interop;
 

@@ -37,6 +37,32 @@ namespace SonicStudioNB
 			set { writeXmlData<bool>("FirstLaunch", value); }
 		}
 
+        public static int? MicMode
+        {
+            get { return readXmlData<int?>("MicMode", null); }
+            set { writeXmlData<int?>("MicMode", value); }
+        }
+        public static bool? HeadsetNoiseGateState
+        {
+            get { return readXmlData<bool?>("HeadsetNoiseGateState", null); }
+            set { writeXmlData<bool?>("HeadsetNoiseGateState", value); }
+        }
+        public static bool? HeadsetANRState
+        {
+            get { return readXmlData<bool?>("HeadsetANRState", null); }
+            set { writeXmlData<bool?>("HeadsetANRState", value); }
+        }
+        public static bool? ExtMicRtkNoiseSupressorState
+        {
+            get { return readXmlData<bool?>("ExtMicRtkNoiseSupressorState", null); }
+            set { writeXmlData<bool?>("ExtMicRtkNoiseSupressorState", value); }
+        }
+        public static bool? ExtMicRtkAECState
+        {
+            get { return readXmlData<bool?>("ExtMicRtkAECState", null); }
+            set { writeXmlData<bool?>("ExtMicRtkAECState", value); }
+        }
+
 
 		// Multi-thread safe method to read data named by "name" in the Settings file.
 		// Values are stored as attributes (data) of xml elements (nodes) in XML file.

@@ -7,6 +7,7 @@ using ZaldeNix;
 using NahimicSettingsControlLib;
 using System.ComponentModel;
 using Microsoft.Win32;
+using SonicStudioMB;
 
 namespace SonicStudioNB
 {
