@@ -110,12 +110,12 @@ namespace BootstrapperApplication
         void BootstrapperApplicationSilent_ApplyComplete(object sender, ApplyCompleteEventArgs e)
         {
             _silentResult = e.Status;
-            // Only this one apply status, and only when Resume is not Unexpected, starts a new
+            // Only this one apply status, and only when Resume is not Interrupted, starts a new
             // instance with the same arguments. This instance still shuts down and quits with the
             // status.
             if (-2147024664 == _silentResult)
             {
-                if(ResumeType.Unexpected != this.Command.Resume)
+                if(ResumeType.Interrupted != this.Command.Resume)
                 {
                     var args = Environment.GetCommandLineArgs();
                     var appName = args[0];
