@@ -70,10 +70,18 @@ namespace AudioDeviceManager
         public void Load(string path, string appName)
         {
             Dispose();
-            _reader = new AudioFileReader(path);
+            AudioFileReader reader = new AudioFileReader(path);
+            _reader = reader;
             _output = new WaveOutEvent();
-            _output.Init(_reader);
-            _output.PlaybackStopped += (sender, e) => _reader.Position = 0;
+            _output.Init(reader);
+            // raised later, through the caller's context: rewind only the reader it was made for, while it is loaded
+            _output.PlaybackStopped += (sender, e) =>
+            {
+                if (_reader == reader)
+                {
+                    reader.Position = 0;
+                }
+            };
         }
 
         public void Play()

@@ -40,7 +40,12 @@ namespace StorageServer
 
             var builder = WebApplication.CreateBuilder();
             builder.Logging.ClearProviders();
-            builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, 0, l => l.UseHttps(Certificate)));
+            builder.WebHost.ConfigureKestrel(k =>
+            {
+                k.Listen(IPAddress.Loopback, 0, l => l.UseHttps(Certificate));
+                // header values go out as Latin-1, as clients read them, so a file's name comes back whole
+                k.ResponseHeaderEncodingSelector = name => Encoding.Latin1;
+            });
             _app = builder.Build();
             _app.Run(service.Handle);
             _app.StartAsync().GetAwaiter().GetResult();

@@ -170,12 +170,12 @@ namespace FenbeTec.Tests
         public void DownloadGivesTheUploadedBytesAndName()
         {
             Client client = LoggedIn();
-            int file = Upload(client, NewFolder(client), "preset.xml", "<RogA />").id;
+            int file = Upload(client, NewFolder(client), "voice é.xml", "<RogA />").id;
 
             var downloaded = Download(client, file);
 
             Assert.True(downloaded.error.Succeeded());
-            Assert.Equal("preset.xml", downloaded.name);
+            Assert.Equal("voice é.xml", downloaded.name);
             Assert.Equal("<RogA />", downloaded.text);
         }
 
