@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Data;
 using BootstrapperApplication.Helpers;
 using BootstrapperApplication.Utilities;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
@@ -27,6 +28,7 @@ namespace BootstrapperApplication.ViewModels
             this.StatusText = _model.GetLocString("DetectingText");
 
             var ba = _model.BootstrapperApplication;
+            ba.DetectBegin += (s, e) => OnUIThread(() => _isInstalled = e.Installed);
             ba.DetectPackageComplete += (s, e) => OnUIThread(() => Package(e.PackageId).CurrentState = e.State);
             ba.DetectComplete += (s, e) => OnUIThread(DetectComplete);
             ba.PlanPackageComplete += (s, e) => OnUIThread(() => Package(e.PackageId).FutureState = e.Requested);
@@ -65,7 +67,8 @@ namespace BootstrapperApplication.ViewModels
         }
 
         /// <summary>
-        /// Install is offered once detect found the bundle absent, uninstall once it found it present.
+        /// Install is offered once detect found the bundle absent, uninstall once it found it present
+        /// (the bundle's own state, from DetectBegin).
         /// </summary>
         public bool CanInstall
         {
@@ -127,10 +130,15 @@ namespace BootstrapperApplication.ViewModels
         private void DetectComplete()
         {
             _isDetected = true;
-            _isInstalled = this.Packages.Any(p => p.CurrentState == PackageState.Present);
             this.StatusText = _model.GetLocString(_isInstalled ? "InstalledText" : "NotInstalledText");
+            // The packages' states raise no change of their own: show what detect found.
+            CollectionViewSource.GetDefaultView(this.Packages).Refresh();
             OnPropertyChanged("CanInstall");
             OnPropertyChanged("CanUninstall");
+            if (_model.Command.Display == Display.Passive)
+            {
+                Start(_model.Command.Action);
+            }
         }
 
         private void PlanComplete(int status)
@@ -154,6 +162,10 @@ namespace BootstrapperApplication.ViewModels
             _isDetected = false;
             OnPropertyChanged("CanInstall");
             OnPropertyChanged("CanUninstall");
+            if (_model.Command.Display == Display.Passive)
+            {
+                Close();
+            }
         }
 
         private PackageInfo Package(string id)
