@@ -162,6 +162,13 @@ namespace SonicStudioMB
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            // Shown again after This_Unloaded: reopen what it closed, as the constructor first did.
+            if (_mmDeviceEnumerator == null)
+            {
+                _mmDeviceEnumerator = new MMDeviceEnumerator();
+                _mmDeviceEnumerator.RegisterEndpointNotificationCallback(this);
+                OpenAudioStream();
+            }
         }
 
         private void HeadsetRadioButton_Selected(object sender, RoutedEventArgs e)

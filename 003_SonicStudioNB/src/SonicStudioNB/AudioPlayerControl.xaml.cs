@@ -135,7 +135,7 @@ namespace SonicStudioNB
 		{
 			if (AudioPlayer != null)
 			{
-			ProgressValue = (AudioPlayer.Position * 100.0f) / AudioPlayer.Size;
+			ProgressValue = AudioPlayer.Size == 0 ? 0 : (AudioPlayer.Position * 100.0f) / AudioPlayer.Size;
 				if (AudioPlayer.Position == 0 && AudioPlayerPlayPauseButton.Content.Equals("PAUSE"))
 				{
 					AudioPlayerPlayPauseButton.Content = "PLAY";
@@ -160,7 +160,7 @@ namespace SonicStudioNB
                 {
 					if (AudioPlayer.Position == 0)
 					{
-						AudioPlayer.Load(((FileEntry)AudioPlayerComboBox.SelectedItem).Path, ForceApplicationName);
+						AudioPlayer.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ((FileEntry)AudioPlayerComboBox.SelectedItem).Path), ForceApplicationName);
 					}
                     AudioPlayer.Play();
                     b.Content = "PAUSE";
