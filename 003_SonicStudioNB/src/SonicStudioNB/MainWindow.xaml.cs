@@ -39,11 +39,22 @@ namespace SonicStudioNB
             Tabs.SelectedIndex = (int)tab;
         }
 
+        /// <summary>
+        /// The open tutorial, if any: its steps can stand in one window at a time.
+        /// </summary>
+        private TutorialWindow _tutorialWindow;
+
         public void ShowTutorialWindow()
         {
-            TutorialWindow window = new TutorialWindow();
-            window.Owner = this;
-            window.Show();
+            if (_tutorialWindow != null)
+            {
+                _tutorialWindow.Activate();
+                return;
+            }
+            _tutorialWindow = new TutorialWindow();
+            _tutorialWindow.Owner = this;
+            _tutorialWindow.Closed += (sender, e) => _tutorialWindow = null;
+            _tutorialWindow.Show();
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
