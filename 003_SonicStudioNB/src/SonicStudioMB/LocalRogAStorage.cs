@@ -32,16 +32,16 @@ namespace SonicStudioMB {
         public void SaveRogA(RogA rogA, bool overwrite, Action<bool, RogA> done) {
             ThreadPool.QueueUserWorkItem(state => {
                 bool success = false;
-                string path = FilePath(rogA);
-                if (overwrite || !File.Exists(path)) {
-                    try {
+                try {
+                    string path = FilePath(rogA);
+                    if (overwrite || !File.Exists(path)) {
                         using (FileStream stream = File.Create(path)) {
                             rogA.Serialize(stream);
                         }
                         success = true;
-                    } catch (Exception) {
-                        success = false;
                     }
+                } catch (Exception) {
+                    success = false;
                 }
                 if (done != null) done(success, rogA);
             });
