@@ -6,13 +6,14 @@ using NahimicSettingsControlLib;
 namespace ZaldeNix {
 	/// <summary>
 	/// Resets every setting of the profile (the default application's current one unless ProfileId names
-	/// another) that can be reset, then raises Click.
+	/// another) that can be reset, then raises Click. The button's text is the host program's "ResetProfile" resource.
 	/// </summary>
 	public class ProfileResetButton : SettingsUserControl {
 		public event EventHandler Click;
 
 		public ProfileResetButton() {
 			var button = new Button();
+			button.SetResourceReference(ContentControl.ContentProperty, "ResetProfile");
 			button.Click += Button_Click;
 			Content = button;
 		}
