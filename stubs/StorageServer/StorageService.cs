@@ -138,6 +138,10 @@ namespace StorageServer
             {
                 return Reply(root, XmlPayloadError);
             }
+            if (xml.Name.LocalName != root)
+            {
+                return Reply(root, XmlPayloadError);
+            }
             string userId = (string)xml.Element("userid");
 
             switch (root)

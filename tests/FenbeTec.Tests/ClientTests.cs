@@ -164,6 +164,12 @@ namespace FenbeTec.Tests
             Assert.True(overwritten.error.Succeeded(), overwritten.error.ToString());
             Assert.Equal(uploaded.id, overwritten.id);
             Assert.Equal(14, Browse(client, folder).files.Single().size);
+
+            // a stream its caller has just written is uploaded whole, from its start
+            var written = new MemoryStream();
+            written.Write(Encoding.UTF8.GetBytes("written"), 0, 7);
+            int file = Returned<int>(r => client.Upload(written, "written.txt", folder, 0, (e, f, n, id, u) => r(id), null));
+            Assert.Equal("written", Download(client, file).text);
         }
 
         [Fact]

@@ -85,9 +85,12 @@ namespace FenbeTec.HttpRequest
         /// </summary>
         protected override byte[] CreateData ()
         {
-            // read data
+            // read the whole stream from its start; a read may return fewer bytes than asked
             byte[] buffer = new byte[_stream.Length];
-            _stream.Read(buffer, 0, (int)_stream.Length);
+            _stream.Position = 0;
+            int offset = 0, count;
+            while (offset < buffer.Length && (count = _stream.Read(buffer, offset, buffer.Length - offset)) > 0)
+                offset += count;
 
             // return the read binary data
             return buffer;

@@ -96,7 +96,7 @@ namespace FenbeTec.HttpRequest
 
             // build the XML
             XElement xml =
-                new XElement("remote",
+                new XElement("remove",
                     new XElement("userid", _loginInfo.userID),
                     new XElement("token", _token),
                     new XElement("id", fileIdsStr)
