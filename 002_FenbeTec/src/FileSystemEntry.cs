@@ -9,7 +9,7 @@ namespace FenbeTec
         /// </summary>
         public string name;
         public int ID;
-        public int size;
+        public long size;
 
         /// <summary>
         /// Create an instance from a Xml node. This function is internally called only.
@@ -36,7 +36,7 @@ namespace FenbeTec
         /// </summary>
         public Folder(XmlNode node) : base(node)
         {
-            size = System.Convert.ToInt32(node.SelectSingleNode("treesize").InnerText);            
+            size = System.Convert.ToInt64(node.SelectSingleNode("treesize").InnerText);            
         }
     }
 
@@ -50,7 +50,7 @@ namespace FenbeTec
         /// </summary>
         public File(XmlNode node) : base(node)
         {
-            size = System.Convert.ToInt32(node.SelectSingleNode("size").InnerText);                       
+            size = System.Convert.ToInt64(node.SelectSingleNode("size").InnerText);                       
         }
     }
 }

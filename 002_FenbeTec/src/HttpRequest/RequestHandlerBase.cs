@@ -83,14 +83,9 @@ namespace FenbeTec.HttpRequest
         {
             try
             {
-                // End the operation
-                Stream postStream = _request.EndGetRequestStream(asynchronousResult);
-
-                // write the post data
-                HandlePostStream(postStream);
-
-                // Close the stream
-                postStream.Close();
+                // End the operation, write the post data and close the stream, even when the write fails
+                using (Stream postStream = _request.EndGetRequestStream(asynchronousResult))
+                    HandlePostStream(postStream);
 
                 // Start asking for response
                 AskForResponse();
@@ -103,6 +98,11 @@ namespace FenbeTec.HttpRequest
                     SendResponse(RequestError.Type.RequestCanceled);
                 else
                     SendResponse(RequestError.Type.ConnectionError);
+            }
+            catch (IOException)
+            {
+                // the connection broke while the post data was written
+                SendResponse(RequestError.Type.ConnectionError);
             }
         }
 
@@ -152,6 +152,10 @@ namespace FenbeTec.HttpRequest
             }
             catch (WebException e)
             {
+                // An error status (404, 500...) comes with a response: close it to free the connection
+                if (e.Response != null)
+                    e.Response.Close();
+
                 // If the request was canceled, report it as such.
                 // Otherwise, just about anything else means that the connection has broken.
                 if (e.Status == WebExceptionStatus.RequestCanceled)
