@@ -27,7 +27,7 @@ namespace FenbeTec
 				RetVal = Convert.ToBase64String(StrByte, 0, StrByte.Length);
 				if (StrByte != null & StrByte.Length > 0)
 				{
-					Array.Clear(StrByte, 0, StrByte.Length - 1 );
+					Array.Clear(StrByte, 0, StrByte.Length);
 				}
 
 				StrByte = null;
@@ -60,7 +60,7 @@ namespace FenbeTec
                 RetVal = Encoding.UTF8.GetString(StrByte, 0, StrByte.Length);
                 if (StrByte != null & StrByte.Length > 0)
                 {
-                    Array.Clear(StrByte, 0, StrByte.Length - 1 );
+                    Array.Clear(StrByte, 0, StrByte.Length);
                 }
                 StrByte = null;
             }

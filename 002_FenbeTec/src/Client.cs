@@ -531,9 +531,10 @@ namespace FenbeTec
                 return;
             }
 
-            _wrapper.FinishUpload(_webRelayURL, _token, transactionID, lastChecksum, FinishUpload_Returned,
+            var status = _wrapper.FinishUpload(_webRelayURL, _token, transactionID, lastChecksum, FinishUpload_Returned,
                 new AsynchronousData(del, data.reqStatus, data.userData,
-                    new UploadInternalData(internalData.destFolderID, internalData.fileName)));            
+                    new UploadInternalData(internalData.destFolderID, internalData.fileName)));
+            data.reqStatus._wrapperRequestStatus = status;
         }
 
         private void FinishUpload_Returned(FinishUpload_Response res, object asynchronousData)

@@ -102,8 +102,8 @@ namespace FenbeTec.HttpRequest
             string d = "";
             string l = "";
             string v = "";
-            string str = "Cookie=";
-            str = str + @"OMNISTORE_VER=1_0;";
+            string str = "";
+            str = str + @"OMNISTORE_VER=1_0";
             str += @";a=" + a;
             str += @";t=" + t;
             str += @";d=" + d;

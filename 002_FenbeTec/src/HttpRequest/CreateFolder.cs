@@ -96,9 +96,9 @@ namespace FenbeTec.HttpRequest
             string password = _loginInfo.password;
             if (password == null) return null;
 
-            // get the current time
+            // get the current time, in seconds since 1970/1/1 UTC
             DateTime dtStart = new DateTime(1970, 1, 1);
-            string s = Convert.ToString( Convert.ToUInt64((DateTime.Now - dtStart).TotalSeconds));
+            string s = Convert.ToString( Convert.ToUInt64((DateTime.UtcNow - dtStart).TotalSeconds));
 
 
             // build the XML

@@ -23,6 +23,7 @@ namespace FenbeTec.HttpRequest
             catch(Exception e)
             {
                 responseStream = null;
+                _error = new RequestError(RequestError.Type.ConnectionError);
                 return;
             }
 
@@ -47,7 +48,10 @@ namespace FenbeTec.HttpRequest
             }
             catch (Exception e)
             {
-                str = "";
+                // the connection broke while the answer was read: parse nothing
+                _error = new RequestError(RequestError.Type.ConnectionError);
+                responseStream.Close();
+                return;
             }
 
             Init(str);
