@@ -183,6 +183,7 @@ namespace SonicStudioMB
                 OutComNoiseReductionOnOff.SettingsHandler.NSSetting.SetBoolSetting(AppSettings.HeadsetANRState.Value);
 
             SetRealtekNoiseSuppressionState(false);
+            SetRealtekAECState(false);
         }
 
         private void ExtMicRadioButton_Selected(object sender, RoutedEventArgs e)
@@ -193,6 +194,8 @@ namespace SonicStudioMB
             // mode all allow it.
             if (AppSettings.ExtMicRtkNoiseSupressorState != null)
                 SetRealtekNoiseSuppressionState(AppSettings.ExtMicRtkNoiseSupressorState.Value && CaptureOnOff.State && IsExtMicMode);
+            if (AppSettings.ExtMicRtkAECState != null)
+                SetRealtekAECState(AppSettings.ExtMicRtkAECState.Value && CaptureOnOff.State && IsExtMicMode);
 
             bool isAutoMode;
 
@@ -346,6 +349,10 @@ namespace SonicStudioMB
             }
             catch
             {
+                if (_audioClient != null)
+                    _audioClient.Dispose();
+                if (_audioDevice != null)
+                    _audioDevice.Dispose();
                 _audioClient = null;
                 _audioDevice = null;
             }
@@ -366,6 +373,7 @@ namespace SonicStudioMB
                 _audioClient.Dispose();
                 _audioClient = null;
                 _audioDevice.Dispose();
+                _audioDevice = null;
             }
         }
 
