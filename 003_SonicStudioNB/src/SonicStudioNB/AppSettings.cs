@@ -3,6 +3,8 @@ using System.IO;
 using System.Xml;
 using System.ComponentModel;
 using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows;
 
 namespace SonicStudioNB
@@ -25,10 +27,15 @@ namespace SonicStudioNB
             get { return readXmlData<string>("AWS_UserID", null); }
             set { writeXmlData<string>("AWS_UserID", value); }
         }
+        // Stored encrypted for the current Windows user (DPAPI); a value that cannot be decrypted reads as "".
         public static string AWS_Password
         {
-            get { return readXmlData<string>("AWS_Password", null); }
-            set { writeXmlData<string>("AWS_Password", value); }
+            get
+            {
+                try { return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(readXmlData<string>("AWS_Password", null)), null, DataProtectionScope.CurrentUser)); }
+                catch (Exception) { return ""; }
+            }
+            set { writeXmlData<string>("AWS_Password", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser))); }
         }
 
 		public static bool FirstLaunch
@@ -74,9 +81,10 @@ namespace SonicStudioNB
             // Read the Settings file
             lock (mutex)
             {
+                XmlTextReader root = null;
                 try
                 {
-                    XmlTextReader root = new XmlTextReader(settingsFilePath);
+                    root = new XmlTextReader(settingsFilePath);
                     root.XmlResolver = null;
                     while (root.Read())
                     {
@@ -84,7 +92,7 @@ namespace SonicStudioNB
 
                         if (root.Name.Equals(name))
                         {
-                            returnValue = (T)Parse<T>(root.GetAttribute("Value"));
+                            returnValue = (T)Parse<T>(root.GetAttribute("Value"), defaultValue);
                             break;
                         }
                     }
@@ -93,6 +101,8 @@ namespace SonicStudioNB
                 catch (Exception)
                 {
                     //Fail silently, keeping preexisting value untouched
+                    if (root != null)
+                        root.Close();
                 }
             }
 
@@ -150,7 +160,7 @@ namespace SonicStudioNB
             }
         }
 
-        public static T Parse<T>(string value)
+        public static T Parse<T>(string value, T defaultValue = default(T))
         {
             try
             {
@@ -163,7 +173,7 @@ namespace SonicStudioNB
             catch(Exception)
             { }
 
-            return default(T);
+            return defaultValue;
         }
     }
 }
