@@ -110,6 +110,7 @@ namespace SonicStudioNB
         {
             AudioUpdateProgressValueTimer.Stop();
             AudioPlayerComboBox.SelectionChanged -= AudioPlayerComboBox_SelectionChanged;
+            this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
 
 
             if (AudioPlayer != null)

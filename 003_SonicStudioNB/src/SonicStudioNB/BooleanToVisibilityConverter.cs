@@ -8,7 +8,7 @@ namespace SonicStudioNB
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            switch (value.ToString().ToLower())
+            switch (System.Convert.ToString(value).ToLower())
             {
                 case "true":
                     return Visibility.Visible;

@@ -24,7 +24,7 @@ namespace SonicStudioNB
             // Get the bounds of the element
             Rect elementBounds = new Rect(AdornedElement.DesiredSize);
             SolidColorBrush red = new SolidColorBrush(Color.FromRgb(168, 12, 49));
-            SolidColorBrush white = new SolidColorBrush(Color.FromRgb(168, 12, 49));
+            SolidColorBrush white = new SolidColorBrush(Color.FromRgb(255, 255, 255));
             double whitePenWidth = 1.0;
             double redPenWidth = 1.0;
 

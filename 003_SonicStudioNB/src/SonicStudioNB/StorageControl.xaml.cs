@@ -182,7 +182,7 @@ namespace SonicStudioNB
         public void LocalRogASaved(bool success, RogA profile)
         {
             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.DataBind,
-                           (Action)(() => { profile.CanBeDeleted = true; LocalRogAView.AddRogA(profile);
+                           (Action)(() => { if (success) { profile.CanBeDeleted = true; LocalRogAView.AddRogA(profile); }
                            m_nbLocalRogAToExport--;
                            if (m_nbLocalRogAToExport == 0)
                            {

@@ -46,7 +46,7 @@ namespace SonicStudioNB
                 shouldShow = false;
             }
             else {
-                shouldShow = HighlightId.Equals(App.Tutorial.CurrentStep.HighlighterId);
+                shouldShow = HighlightId != null && HighlightId.Equals(App.Tutorial.CurrentStep.HighlighterId);
             }
 
             ShowBorder = shouldShow;
@@ -73,7 +73,10 @@ namespace SonicStudioNB
                     }
                     
                     if(_showBorder) {
-                        layer.Add(_adorner);
+                        // Added once, however often the border is shown again.
+                        if(layer.GetAdorners(this) == null || !layer.GetAdorners(this).Contains(_adorner)) {
+                            layer.Add(_adorner);
+                        }
                     }
                     else if(layer.GetAdorners(this).Contains(_adorner)) {
                         layer.Remove(_adorner);
