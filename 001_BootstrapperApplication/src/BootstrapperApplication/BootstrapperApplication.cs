@@ -119,7 +119,7 @@ namespace BootstrapperApplication
                 {
                     var args = Environment.GetCommandLineArgs();
                     var appName = args[0];
-                    var newArgs = string.Join(" ", args.Skip(1));
+                    var newArgs = string.Join(" ", args.Skip(1).Select(arg => "\"" + arg + "\""));
                     Process.Start(appName, newArgs);
                 }
             }
