@@ -87,14 +87,18 @@ namespace ZaldeNix {
 	   
 		public override void OnApplyTemplate() {
 			base.OnApplyTemplate();
+			// Detached from the old button before the field moves to the new one.
+			bool wasInit = _IsInit;
+			if (_IsInit) {
+				Uninitialize();
+			}
 			 Button PART_Button = this.GetTemplateChild("PART_Button") as Button;
 			if (PART_Button != null)
 				this.PART_Button = PART_Button;
 			// Clears the local variable only; the field keeps the button.
 			PART_Button = null;
 			// Reattaches the handler so it follows a replaced button.
-			if (_IsInit) {
-				Uninitialize();
+			if (wasInit) {
 				Initialize();
 			}
 		}
