@@ -104,7 +104,7 @@ namespace FenbeTec.HttpRequest
             // Build the URL
             string name = Crypto.UrlEncodeUpperCase(Base64.Encode(_fileName));
 
-            double curTimestamp = Time.GetTimestamp(DateTime.Now);
+            double curTimestamp = Time.GetTimestamp(DateTime.UtcNow);
 
             // build the attributes XML and encode it for URL
             string curTimeStampStr = Convert.ToString(curTimestamp);
