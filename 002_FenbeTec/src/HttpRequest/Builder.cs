@@ -102,8 +102,7 @@ namespace FenbeTec.HttpRequest
             string d = "";
             string l = "";
             string v = "";
-            string str = "";
-            str = str + @"OMNISTORE_VER=1_0";
+            string str = @"OMNISTORE_VER=1_0";
             str += @";a=" + a;
             str += @";t=" + t;
             str += @";d=" + d;
