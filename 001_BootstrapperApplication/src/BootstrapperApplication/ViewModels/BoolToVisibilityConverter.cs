@@ -25,7 +25,7 @@ namespace BootstrapperApplication.ViewModels
         {
             if (value.GetType() == typeof(Visibility))
             {
-                return ((Visibility)value) == Visibility.Visible ? true : false;
+                return ((Visibility)value) == Visibility.Visible;
             }
 
             return false;
