@@ -14,16 +14,16 @@ namespace FenbeTec
         /// <summary>
 		/// Encode string using UTF8
 		/// </summary>
-		/// <param name="WEStr">string to encode</param>
+		/// <param name="toEncode">string to encode</param>
 		/// <returns>success : encoded string, failure : ""</returns>
-		public static string Encode(string WEStr)
+		public static string Encode(string toEncode)
 		{
 			string RetVal = null;
 			byte[] StrByte;
 			
 			try
 			{
-				StrByte = Encoding.UTF8.GetBytes(WEStr);
+				StrByte = Encoding.UTF8.GetBytes(toEncode);
 				RetVal = Convert.ToBase64String(StrByte, 0, StrByte.Length);
 				if (StrByte != null & StrByte.Length > 0)
 				{
@@ -47,16 +47,16 @@ namespace FenbeTec
         /// <summary>
         /// Decode string using UTF8
         /// </summary>
-        /// <param name="WEStr">string to decode</param>
+        /// <param name="toDecode">string to decode</param>
         /// <returns>success : decoded string, failure : ""</returns>
-        public static string Decode(string WEStr)
+        public static string Decode(string toDecode)
         {
             string RetVal = null;
             byte[] StrByte;
 
             try
             {
-                StrByte = Convert.FromBase64String(WEStr);
+                StrByte = Convert.FromBase64String(toDecode);
                 RetVal = Encoding.UTF8.GetString(StrByte, 0, StrByte.Length);
                 if (StrByte != null & StrByte.Length > 0)
                 {

@@ -21,14 +21,14 @@ namespace FenbeTec
 
         #region Methods
 
-        public static string DoHMacSH1(string input, string key)
+        public static string DoHMacSHA1(string input, string key)
         {
             String sig = "";
             byte[] k = Encoding.UTF8.GetBytes(key);
             using (HMACSHA1 hmacsha1 = new HMACSHA1(k))
             {
-                byte[] in_put = hmacsha1.ComputeHash(Encoding.UTF8.GetBytes(input));
-                string output = Convert.ToBase64String(in_put);
+                byte[] hash = hmacsha1.ComputeHash(Encoding.UTF8.GetBytes(input));
+                string output = Convert.ToBase64String(hash);
                 sig = UrlEncodeUpperCase(output);
             }
             return sig;

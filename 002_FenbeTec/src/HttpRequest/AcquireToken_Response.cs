@@ -43,7 +43,7 @@ namespace FenbeTec.HttpRequest
                 _webRelayURL = "https://" + nodeList.Item(0).SelectNodes(@"webrelay").Item(0).InnerText;
                 _jobRelayURL = "https://" + nodeList.Item(0).SelectNodes(@"jobrelay").Item(0).InnerText;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 _error = new RequestError(RequestError.Type.UnknownError);
             }

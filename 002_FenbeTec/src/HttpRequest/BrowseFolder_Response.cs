@@ -51,7 +51,7 @@ namespace FenbeTec.HttpRequest
                     _files.Add(file);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 _error = new RequestError(RequestError.Type.UnknownError);
             }

@@ -17,13 +17,13 @@ namespace FenbeTec.HttpRequest
         {
             _appInfo = appInfo;
             _responseDelegate = responseDelegate;
-            _userDdata = userData;
+            _userData = userData;
         }
 
         protected RequestHandler<T> CreateHandler(WebRequest req, byte[] postData)
         {
             return new RequestHandler<T>(req, postData,
-                _userDdata, _responseDelegate);            
+                _userData, _responseDelegate);            
         }
 
         public override RequestHandlerBase Create()
@@ -85,7 +85,7 @@ namespace FenbeTec.HttpRequest
             strbuilder.Append(@"&timestamp=").Append(timestamp);
             string rawSign = Crypto.UrlEncodeUpperCase(strbuilder.ToString());
 
-            string sign = Crypto.DoHMacSH1(rawSign, appInfo.progKey);
+            string sign = Crypto.DoHMacSHA1(rawSign, appInfo.progKey);
             StringBuilder strbuilder2 = new StringBuilder();
             strbuilder2.Append(@"signature_method=""").Append(method).Append(@""",");
             strbuilder2.Append(@"timestamp=""").Append(timestamp).Append(@""",");
@@ -123,7 +123,7 @@ namespace FenbeTec.HttpRequest
 
         protected ApplicationInfo _appInfo;
         protected ResponseDelegate<T> _responseDelegate;
-        protected object _userDdata;
+        protected object _userData;
     }
 
     abstract class XmlPostRequestBuilder<T> : PostRequestBuilder<T> where T : Response, new()
@@ -175,7 +175,7 @@ namespace FenbeTec.HttpRequest
                 return null;
             }
 
-            pwd = ThreeDES.Encrypt(pwd.Trim(), System.Text.Encoding.UTF8.GetBytes(((ApplicationInfo)_appInfo).progKey.Trim().Substring(0, 24)));
+            pwd = ThreeDES.Encrypt(pwd.Trim(), System.Text.Encoding.UTF8.GetBytes(_appInfo.progKey.Trim().Substring(0, 24)));
             string time = @"2008/1/1";
             XElement root = new XElement(
                     @"aaa",

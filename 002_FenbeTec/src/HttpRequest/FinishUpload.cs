@@ -32,7 +32,7 @@ namespace FenbeTec.HttpRequest
                 doc.LoadXml(strData);
 
                 // get data nodes
-                XmlNodeList nodeList = doc.SelectNodes("finishbinaryupload ");
+                XmlNodeList nodeList = doc.SelectNodes("finishbinaryupload");
 
                 // read status
                 int status = Convert.ToInt32(nodeList.Item(0).SelectNodes("status").Item(0).InnerText);

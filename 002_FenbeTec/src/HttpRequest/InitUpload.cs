@@ -40,7 +40,7 @@ namespace FenbeTec.HttpRequest
                 doc.LoadXml(strData);
 
                 // get data nodes
-                XmlNodeList nodeList = doc.SelectNodes("initbinaryupload ");
+                XmlNodeList nodeList = doc.SelectNodes("initbinaryupload");
 
                 // read status
                 int status = Convert.ToInt32(nodeList.Item(0).SelectNodes("status").Item(0).InnerText);

@@ -24,7 +24,7 @@ namespace FenbeTec.HttpRequest
                 doc.LoadXml(strData);
 
                 // get data nodes
-                XmlNodeList nodeList = doc.SelectNodes("resumebinaryupload ");
+                XmlNodeList nodeList = doc.SelectNodes("resumebinaryupload");
 
                 // read status
                 int status = Convert.ToInt32(nodeList.Item(0).SelectNodes("status").Item(0).InnerText);

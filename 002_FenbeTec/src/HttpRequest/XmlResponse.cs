@@ -20,7 +20,7 @@ namespace FenbeTec.HttpRequest
             {
                 responseStream = webResponse.GetResponseStream();
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 responseStream = null;
                 _error = new RequestError(RequestError.Type.ConnectionError);
@@ -46,7 +46,7 @@ namespace FenbeTec.HttpRequest
                 rdr = null;
                 buf = null;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // the connection broke while the answer was read: parse nothing
                 _error = new RequestError(RequestError.Type.ConnectionError);
