@@ -4,6 +4,7 @@ using System;
 
 using System.Windows.Media;
 using System.Windows.Interop;
+using ProductInfos;
 
 namespace SonicStudioNB
 {
@@ -37,7 +38,7 @@ namespace SonicStudioNB
 
 
         private void Application_Startup(object sender, StartupEventArgs e) {
-            Win32Helpers.Shell.SetCurrentProcessExplicitAppUserModelID("ObroDorcomputer.Inc.SS2");
+            Win32Helpers.Shell.SetCurrentProcessExplicitAppUserModelID(ProductAssemblyInfos.g_sAssemblyAppUserModelID);
 
             // Only the first argument is checked, case-insensitively. "/show_audio" picks the same
             // tab as the default, and unknown arguments keep kSonicStudio.

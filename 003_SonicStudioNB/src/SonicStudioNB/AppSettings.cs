@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
+using ProductInfos;
 
 namespace SonicStudioNB
 {
@@ -15,7 +16,7 @@ namespace SonicStudioNB
         // between threads of this program.
         static object mutex = new object();
 
-        public static string tempFolderPath = Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\SS22.4.17").FullName;
+        public static string tempFolderPath = Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\" + ProductAssemblyInfos.g_sAssemblyProduct + ProductAssemblyInfos.g_sAssemblyVersion).FullName;
         static string settingsFileName = "SonicStudioApp.pref";
         static string settingsFilePath = tempFolderPath+"\\"+settingsFileName;
           

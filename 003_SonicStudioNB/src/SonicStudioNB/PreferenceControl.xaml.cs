@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using ProductInfos;
 namespace SonicStudioNB
 {
     public partial class PreferenceControl : UserControl
@@ -9,9 +10,8 @@ namespace SonicStudioNB
         public PreferenceControl()
         {
             InitializeComponent();
-            // The version text is a literal set once at construction; it is not read from the
-            // assembly.
-            VersionNumberTextBlock.Text = "2.4.17";
+            // The product's version, set once at construction; it is not read from the assembly.
+            VersionNumberTextBlock.Text = ProductAssemblyInfos.g_sAssemblyVersion;
         }
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
