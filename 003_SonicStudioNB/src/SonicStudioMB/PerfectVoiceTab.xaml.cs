@@ -197,14 +197,14 @@ namespace SonicStudioMB
             if (AppSettings.ExtMicRtkAECState != null)
                 SetRealtekAECState(AppSettings.ExtMicRtkAECState.Value && CaptureOnOff.State && IsExtMicMode);
 
-            bool isAutoMode;
+            bool isNoiseGateOn;
 
             // Saves the headset values first, then forces them off, so selecting headset mode
             // again can restore them.
             if (OutComNoiseGateOnOff != null)
             {
-                OutComNoiseGateOnOff.SettingsHandler.NSSetting.GetBoolSetting(out isAutoMode);
-                AppSettings.HeadsetNoiseGateState = isAutoMode;
+                OutComNoiseGateOnOff.SettingsHandler.NSSetting.GetBoolSetting(out isNoiseGateOn);
+                AppSettings.HeadsetNoiseGateState = isNoiseGateOn;
                 OutComNoiseGateOnOff.SettingsHandler.NSSetting.SetBoolSetting(false);
             }
 

@@ -54,27 +54,27 @@ namespace SonicStudioMB {
         [XmlIgnore]
         public List<AudioSettingInfo> AudioSettings {
             get {
-                List<AudioSettingInfo> settinsInfos = new List<AudioSettingInfo>();
+                List<AudioSettingInfo> settingsInfos = new List<AudioSettingInfo>();
 
                 if (this.SmartEqState) {
                     // The cast truncates toward zero rather than rounding.
                     int value = (int)(this.SmartEqValue * 100f);
                     AudioSettingInfo smartEQ = new AudioSettingInfo((string)this.GetLocString("SmartEQLabelLoc"), value.ToString());
-                    settinsInfos.Add(smartEQ);
+                    settingsInfos.Add(smartEQ);
                 }                
                 if (this.BassBoostState) {
                     int value = (int)(this.BassBoostValue * 100f);
                     AudioSettingInfo bassBoost = new AudioSettingInfo((string)this.GetLocString("BassBoostLabelLoc"), value.ToString());
-                    settinsInfos.Add(bassBoost);
+                    settingsInfos.Add(bassBoost);
                 }                
                 if (this.VoiceClarityState) {
                     int value = (int)(this.VoiceClarityValue * 100f);
                     AudioSettingInfo voiceClarity = new AudioSettingInfo((string)this.GetLocString("VoiceClarityLabelLoc"), value.ToString());
-                    settinsInfos.Add(voiceClarity);
+                    settingsInfos.Add(voiceClarity);
                 }                
                 if (this.VirtualSurroundState) {
                     AudioSettingInfo virtualSurround = new AudioSettingInfo((string)this.GetLocString("SurroundLabelLoc"), "");
-                    settinsInfos.Add(virtualSurround);
+                    settingsInfos.Add(virtualSurround);
                 }                
                 if (this.ReverbState) {
                     int val = (int)(this.ReverbValue * 100f);
@@ -89,20 +89,20 @@ namespace SonicStudioMB {
                     }
                     value = value + " " + val.ToString();
                     AudioSettingInfo reverb2 = new AudioSettingInfo((string)this.GetLocString("ReverbLabelLoc"), value);
-                    settinsInfos.Add(reverb2);
+                    settingsInfos.Add(reverb2);
                 }
                 if (this.EqualizerState) {
                     AudioSettingInfo equalizer = new AudioSettingInfo((string)this.GetLocString("EQPresetLabelLoc"), this.EqualizerType);
-                    settinsInfos.Add(equalizer);
+                    settingsInfos.Add(equalizer);
                 }
 
                 // With no active effect the list still holds one row, so the summary never renders
                 // empty. This label is not localized.
-                if (settinsInfos.Count == 0) {
-                    settinsInfos.Add(new AudioSettingInfo("No FX", ""));
+                if (settingsInfos.Count == 0) {
+                    settingsInfos.Add(new AudioSettingInfo("No FX", ""));
                 }
 
-                return settinsInfos;
+                return settingsInfos;
             }
         }
 

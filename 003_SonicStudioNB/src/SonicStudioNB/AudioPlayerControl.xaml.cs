@@ -89,7 +89,7 @@ namespace SonicStudioNB
 			AudioPlayerComboBox.SelectionChanged += AudioPlayerComboBox_SelectionChanged;
 			
 			AudioUpdateProgressValueTimer = new DispatcherTimer();
-			AudioUpdateProgressValueTimer.Tick += new EventHandler(messageTimer_Tick);
+			AudioUpdateProgressValueTimer.Tick += new EventHandler(AudioUpdateProgressValueTimer_Tick);
 			AudioUpdateProgressValueTimer.Interval = new TimeSpan(0, 0, 0, 0, 50);
 			AudioUpdateProgressValueTimer.Start();
 
@@ -132,7 +132,7 @@ namespace SonicStudioNB
 			}
 		}
 
-		void messageTimer_Tick(object sender, EventArgs e)
+		void AudioUpdateProgressValueTimer_Tick(object sender, EventArgs e)
 		{
 			if (AudioPlayer != null)
 			{

@@ -28,15 +28,15 @@ namespace SonicStudioNB
             double whitePenWidth = 1.0;
             double redPenWidth = 1.0;
 
-            Pen externalPen = new Pen(red, whitePenWidth);
-            Pen internalPen = new Pen(white, redPenWidth);
+            Pen redPen = new Pen(red, redPenWidth);
+            Pen whitePen = new Pen(white, whitePenWidth);
 
             double padding = 5;
             // The second rectangle is set one pen width further out. With 1.0-wide pens, its
             // strokes lie directly beside the inner ones.
             double outerPadding = padding + whitePenWidth;
 
-            double customHeight = 2.5;
+            double heightRatio = 2.5;
 
             Point topLeft = elementBounds.TopLeft + new Vector(-padding, -padding);
             Point bottomLeft = elementBounds.BottomLeft + new Vector(-padding, padding);
@@ -45,25 +45,25 @@ namespace SonicStudioNB
             double arrowLength = (topLeft - bottomLeft).Length;
 
             // Calculate the height based on the given ratio
-            double heightDifference = arrowLength / customHeight;
+            double heightDifference = arrowLength / heightRatio;
 
             Point topRight = elementBounds.TopRight + new Vector(padding + heightDifference, -padding);
             Point bottomRight = elementBounds.BottomRight + new Vector(padding, padding);
 
-            drawingContext.DrawLine(externalPen, topLeft, topRight);
-            drawingContext.DrawLine(externalPen, topRight, bottomRight);
-            drawingContext.DrawLine(externalPen, bottomRight, bottomLeft);
-            drawingContext.DrawLine(externalPen, bottomLeft, topLeft);
+            drawingContext.DrawLine(redPen, topLeft, topRight);
+            drawingContext.DrawLine(redPen, topRight, bottomRight);
+            drawingContext.DrawLine(redPen, bottomRight, bottomLeft);
+            drawingContext.DrawLine(redPen, bottomLeft, topLeft);
 
             Point whiteTopLeft = elementBounds.TopLeft + new Vector(-outerPadding, -outerPadding);
             Point whiteTopRight = elementBounds.TopRight + new Vector(outerPadding + heightDifference, -outerPadding);
             Point whiteBottomRight = elementBounds.BottomRight + new Vector(outerPadding, outerPadding);
             Point whiteBottomLeft = elementBounds.BottomLeft + new Vector(-outerPadding, outerPadding);
 
-            drawingContext.DrawLine(internalPen, whiteTopLeft, whiteTopRight);
-            drawingContext.DrawLine(internalPen, whiteTopRight, whiteBottomRight);
-            drawingContext.DrawLine(internalPen, whiteBottomRight, whiteBottomLeft);
-            drawingContext.DrawLine(internalPen, whiteBottomLeft, whiteTopLeft);
+            drawingContext.DrawLine(whitePen, whiteTopLeft, whiteTopRight);
+            drawingContext.DrawLine(whitePen, whiteTopRight, whiteBottomRight);
+            drawingContext.DrawLine(whitePen, whiteBottomRight, whiteBottomLeft);
+            drawingContext.DrawLine(whitePen, whiteBottomLeft, whiteTopLeft);
         }
     }
 }

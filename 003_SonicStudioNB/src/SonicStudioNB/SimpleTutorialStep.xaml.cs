@@ -10,12 +10,8 @@ namespace SonicStudioNB
     /// </summary>
     public partial class SimpleTutorialStep : TutorialStep
     {
-        /// <summary>
-        /// These two are registered as "TitleKey" and "SubTitleKey", not under their wrapper names
-        /// TitleKeyLoc and SubTitleKeyLoc. Any lookup by registered name must use the short form.
-        /// </summary>
-        public static readonly DependencyProperty TitleKeyLocProperty = DependencyProperty.Register("TitleKey", typeof(string), typeof(SimpleTutorialStep));
-        public static readonly DependencyProperty SubTitleKeyLocProperty = DependencyProperty.Register("SubTitleKey", typeof(string), typeof(SimpleTutorialStep));
+        public static readonly DependencyProperty TitleKeyLocProperty = DependencyProperty.Register("TitleKeyLoc", typeof(string), typeof(SimpleTutorialStep));
+        public static readonly DependencyProperty SubTitleKeyLocProperty = DependencyProperty.Register("SubTitleKeyLoc", typeof(string), typeof(SimpleTutorialStep));
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(SimpleTutorialStep));
         public static readonly DependencyProperty SubTitleProperty = DependencyProperty.Register("SubTitle", typeof(string), typeof(SimpleTutorialStep));
         public static readonly DependencyProperty DescriptionProperty = DependencyProperty.Register("Description", typeof(string), typeof(SimpleTutorialStep));

@@ -93,7 +93,7 @@ namespace SonicStudioNB
         /// collection is only created and assigned on the UI thread, whichever thread raises the
         /// notification.
         /// </summary>
-        private void Dispatch_UpdateprofilePreveiews()
+        private void Dispatch_UpdateProfilePreviews()
         {
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.DataBind,
                            (Action)(() => { UpdateProfilePreviews(); }));
@@ -105,22 +105,22 @@ namespace SonicStudioNB
         /// </summary>
         public void ProfileAdded(Guid profileId)
         {
-            Dispatch_UpdateprofilePreveiews();
+            Dispatch_UpdateProfilePreviews();
         }
 
         public void ProfileChanged(Guid profileId)
         {
-            Dispatch_UpdateprofilePreveiews();
+            Dispatch_UpdateProfilePreviews();
         }
 
         public void ProfileRemoved(Guid profileId)
         {
-            Dispatch_UpdateprofilePreveiews();
+            Dispatch_UpdateProfilePreviews();
         }
 
         public void ProfileSettingChanged(Guid profileId, ENahimicSetting eSetting)
         {
-            Dispatch_UpdateprofilePreveiews();
+            Dispatch_UpdateProfilePreviews();
         }
 
         /// <summary>
@@ -282,9 +282,9 @@ namespace SonicStudioNB
 
                     if(name == rogUc.RogA.Name)
                     {
-                        bool CanBeDeleted;
-                        profile.CanBeDeleted(out CanBeDeleted);
-                        if (CanBeDeleted == true)
+                        bool canBeDeleted;
+                        profile.CanBeDeleted(out canBeDeleted);
+                        if (canBeDeleted)
                         {
                             NahimicSettingsControl.s_NahimicSettings.RemoveProfile(profile);
                             ProfilePreviews.Remove(rogUc.RogA);
