@@ -97,7 +97,7 @@ namespace SonicStudioMB
             {
                 // With no stored mode, headset mode is the default, so IsHeadsetMode is true and
                 // IsExtMicMode is false.
-                return (AppSettings.MicMode == null || AppSettings.MicMode == (int)MicMode.kHeadsetMode) ? true : false;
+                return AppSettings.MicMode == null || AppSettings.MicMode == (int)MicMode.kHeadsetMode;
             }
             set
             {
@@ -114,7 +114,7 @@ namespace SonicStudioMB
         {
             get
             {
-                return (AppSettings.MicMode == (int)MicMode.kExtMicMode) ? true : false;
+                return AppSettings.MicMode == (int)MicMode.kExtMicMode;
             }
             set
             {
@@ -440,13 +440,13 @@ namespace SonicStudioMB
             // The chip state is read before it is switched off and stored only when on, so turning
             // capture on again restores it. A stored true is never replaced with false here.
             bool bEnabled = IsRealtekNoiseSuppressionEnabled();
-            if (bEnabled == true)
+            if (bEnabled)
                 AppSettings.ExtMicRtkNoiseSupressorState = bEnabled;
 
             SetRealtekNoiseSuppressionState(false);
 
             bEnabled = IsRealtekAECEnabled();
-            if (bEnabled == true)
+            if (bEnabled)
                 AppSettings.ExtMicRtkAECState = bEnabled;
 
             SetRealtekAECState(false);

@@ -59,21 +59,21 @@ namespace SonicStudioMB {
                 if (this.SmartEqState) {
                     // The cast truncates toward zero rather than rounding.
                     int value = (int)(this.SmartEqValue * 100f);
-                    AudioSettingInfo smartEQ = new AudioSettingInfo((string)this.GetLocString("SmartEQLabelLoc"), value.ToString());
+                    AudioSettingInfo smartEQ = new AudioSettingInfo(this.GetLocString("SmartEQLabelLoc"), value.ToString());
                     settingsInfos.Add(smartEQ);
                 }                
                 if (this.BassBoostState) {
                     int value = (int)(this.BassBoostValue * 100f);
-                    AudioSettingInfo bassBoost = new AudioSettingInfo((string)this.GetLocString("BassBoostLabelLoc"), value.ToString());
+                    AudioSettingInfo bassBoost = new AudioSettingInfo(this.GetLocString("BassBoostLabelLoc"), value.ToString());
                     settingsInfos.Add(bassBoost);
                 }                
                 if (this.VoiceClarityState) {
                     int value = (int)(this.VoiceClarityValue * 100f);
-                    AudioSettingInfo voiceClarity = new AudioSettingInfo((string)this.GetLocString("VoiceClarityLabelLoc"), value.ToString());
+                    AudioSettingInfo voiceClarity = new AudioSettingInfo(this.GetLocString("VoiceClarityLabelLoc"), value.ToString());
                     settingsInfos.Add(voiceClarity);
                 }                
                 if (this.VirtualSurroundState) {
-                    AudioSettingInfo virtualSurround = new AudioSettingInfo((string)this.GetLocString("SurroundLabelLoc"), "");
+                    AudioSettingInfo virtualSurround = new AudioSettingInfo(this.GetLocString("SurroundLabelLoc"), "");
                     settingsInfos.Add(virtualSurround);
                 }                
                 if (this.ReverbState) {
@@ -88,11 +88,11 @@ namespace SonicStudioMB {
                         }
                     }
                     value = value + " " + val.ToString();
-                    AudioSettingInfo reverb2 = new AudioSettingInfo((string)this.GetLocString("ReverbLabelLoc"), value);
+                    AudioSettingInfo reverb2 = new AudioSettingInfo(this.GetLocString("ReverbLabelLoc"), value);
                     settingsInfos.Add(reverb2);
                 }
                 if (this.EqualizerState) {
-                    AudioSettingInfo equalizer = new AudioSettingInfo((string)this.GetLocString("EQPresetLabelLoc"), this.EqualizerType);
+                    AudioSettingInfo equalizer = new AudioSettingInfo(this.GetLocString("EQPresetLabelLoc"), this.EqualizerType);
                     settingsInfos.Add(equalizer);
                 }
 

@@ -93,7 +93,7 @@ namespace SonicStudioNB
 
                         if (root.Name.Equals(name))
                         {
-                            returnValue = (T)Parse<T>(root.GetAttribute("Value"), defaultValue);
+                            returnValue = Parse<T>(root.GetAttribute("Value"), defaultValue);
                             break;
                         }
                     }

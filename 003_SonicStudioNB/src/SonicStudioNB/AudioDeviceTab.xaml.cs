@@ -28,8 +28,6 @@ namespace SonicStudioNB
 
 		static void OnVisibleGeoLocationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			AudioDeviceTab item = (AudioDeviceTab)d;
-			var value = (bool)e.NewValue;			
 		}
 
 		public override void OnApplyTemplate()
@@ -41,14 +39,12 @@ namespace SonicStudioNB
 			{
 				this.PART_Border = border;
 			}
-			border = null;
 
 			var vol = this.GetTemplateChild("PART_VolumeSlider") as ZaldeNix.WindowsVolumeSlider;
 			if (vol != null)
 			{
 				this.PART_VolumeSlider = vol;
 			}
-			vol = null;
 
 		}
 	}

@@ -192,8 +192,6 @@ namespace SonicStudioNB
         }
         static void OnForceApplicationNameChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            AudioPlayerControl c = (AudioPlayerControl)d;
-            string forceApplicationName = (string)e.NewValue;
         }
     }
 

@@ -24,7 +24,7 @@ namespace SonicStudioNB
         {
             if(value is Visibility)
             {
-                return (Visibility)value == Visibility.Visible ? true : false;
+                return (Visibility)value == Visibility.Visible;
             }
             return false;
         }
