@@ -50,20 +50,18 @@ namespace ZaldeNix {
 		}
 		bool CanBeReset() {
 			bool reset_possible = true;
-			bool temp_bool;
+			bool can_be_reset;
 			foreach(INSSetting setting in SettingsHandler.NSSettingList) {
-				setting.CanBeReset(out temp_bool);
-				reset_possible &= temp_bool;
+				setting.CanBeReset(out can_be_reset);
+				reset_possible &= can_be_reset;
 			}
 			return reset_possible;
 		}
 
 		void PART_Button_Click(object sender, RoutedEventArgs e) {
 			ENahimicSettingType setting_type;
-			bool can_be_reset;
 			foreach(INSSetting setting in SettingsHandler.NSSettingList) {
 				setting.GetType(out setting_type);
-				setting.CanBeReset(out can_be_reset);
 				switch(setting_type) {
 					case ENahimicSettingType.RGB:
 							setting.Reset();
@@ -92,11 +90,9 @@ namespace ZaldeNix {
 			if (_IsInit) {
 				Uninitialize();
 			}
-			 Button PART_Button = this.GetTemplateChild("PART_Button") as Button;
-			if (PART_Button != null)
-				this.PART_Button = PART_Button;
-			// Clears the local variable only; the field keeps the button.
-			PART_Button = null;
+			Button button = this.GetTemplateChild("PART_Button") as Button;
+			if (button != null)
+				this.PART_Button = button;
 			// Reattaches the handler so it follows a replaced button.
 			if (wasInit) {
 				Initialize();
