@@ -88,8 +88,8 @@ namespace SonicStudioMB {
                         }
                     }
                     value = value + " " + val.ToString();
-                    AudioSettingInfo reverb2 = new AudioSettingInfo(this.GetLocString("ReverbLabelLoc"), value);
-                    settingsInfos.Add(reverb2);
+                    AudioSettingInfo reverbSetting = new AudioSettingInfo(this.GetLocString("ReverbLabelLoc"), value);
+                    settingsInfos.Add(reverbSetting);
                 }
                 if (this.EqualizerState) {
                     AudioSettingInfo equalizer = new AudioSettingInfo(this.GetLocString("EQPresetLabelLoc"), this.EqualizerType);
