@@ -19,7 +19,7 @@ namespace BootstrapperApplication
 
             foreach (var package in this.BundleInfo.Packages)
             {
-                package.Features = new Collection<FeatureInfo>(this.BundleInfo.Features.Where(f => f.Id == package.Id).ToList());
+                package.Features = new Collection<FeatureInfo>(this.BundleInfo.Features.Where(f => f.PackageId == package.Id).ToList());
                 package.ContainsFeatures = package.Features.Count > 0;
                 // A package without a condition is always installable.
                 package.Installable = string.IsNullOrEmpty(package.InstallCondition) || this.Engine.EvaluateCondition(package.InstallCondition);
