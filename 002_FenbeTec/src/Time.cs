@@ -12,8 +12,8 @@ namespace FenbeTec
         /// <returns>milliseconds since 1970-01-01, rounded to a whole number</returns>
         public static double GetTimestamp(DateTime now)
 		{
-			DateTime stamp1 = new DateTime(1970, 1, 1);
-			double timestamp = now.Subtract(stamp1).TotalMilliseconds;
+			DateTime epoch = new DateTime(1970, 1, 1);
+			double timestamp = now.Subtract(epoch).TotalMilliseconds;
 			timestamp = Convert.ToInt64(timestamp);
 			return timestamp ;
 		}

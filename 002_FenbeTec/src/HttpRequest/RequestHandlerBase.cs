@@ -61,7 +61,7 @@ namespace FenbeTec.HttpRequest
         /// </summary>
         protected void AskForPostStream()
         {
-            _request.BeginGetRequestStream(new AsyncCallback(AskForPostStreamStream_Callback), this);
+            _request.BeginGetRequestStream(new AsyncCallback(AskForPostStream_Callback), this);
         }
 
         //-----------------------------------------------------------------------------
@@ -69,7 +69,7 @@ namespace FenbeTec.HttpRequest
         /// Call for response
         /// Finished asking for post stream. Handle post stream when becomes available
         /// </summary>
-        private static void AskForPostStreamStream_Callback(IAsyncResult asynchronousResult)
+        private static void AskForPostStream_Callback(IAsyncResult asynchronousResult)
         {
             RequestHandlerBase requestHandler = (RequestHandlerBase)asynchronousResult.AsyncState;
             requestHandler.ReceivePostStream(asynchronousResult);
