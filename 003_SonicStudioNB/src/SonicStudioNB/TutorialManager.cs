@@ -53,10 +53,7 @@ namespace SonicStudioNB
         {
             get
             {
-                List<TutorialStepInfo> stepInfos =
-                    (_steps.Select(i => i.Info)).ToList<TutorialStepInfo>();
-
-                return stepInfos;
+                return _steps.Select(i => i.Info).ToList();
             }
         }
 
@@ -143,7 +140,7 @@ namespace SonicStudioNB
         /// Returns false and changes nothing at the first step.
         /// </summary>
         public bool GoToPreviousStep() {
-            if(HasPreviousStep == false) {
+            if(!HasPreviousStep) {
                 return false;
             }
 
@@ -155,7 +152,7 @@ namespace SonicStudioNB
         }
 
         public bool GoToNextStep() {
-            if(HasNextStep == false) {
+            if(!HasNextStep) {
                 return false;
             }
 

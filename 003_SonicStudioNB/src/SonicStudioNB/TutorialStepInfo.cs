@@ -20,11 +20,8 @@ namespace SonicStudioNB
                     return _title;
                 }
 
-                string stepTitle;
                 // Unlike the sub title, a missing key is not caught here, and FindResource throws.
-                stepTitle = (string)Application.Current.FindResource(TitleKeyLoc);
-
-                return stepTitle;
+                return (string)Application.Current.FindResource(TitleKeyLoc);
             }
 
             set {
@@ -40,12 +37,9 @@ namespace SonicStudioNB
                     return _subTitle;
                 }
 
-                string stepSubTitle;
-
                 // A missing or null key means the step has no sub title.
                 try {
-                    stepSubTitle = (string)Application.Current.FindResource(SubTitleKeyLoc);
-                    return stepSubTitle;
+                    return (string)Application.Current.FindResource(SubTitleKeyLoc);
                 } 
                 catch(Exception) {
                     // There is no sub title
